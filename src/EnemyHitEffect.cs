@@ -1,0 +1,67 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+class EnemyHitEffect : MonoBehaviour
+{
+	const float HitFlashTime = 0.05f;
+	const float HitFreezeTime = 0.1f;
+	AnimationControl animationControl;
+	public Material EnemyHitMaterial;
+	Renderer meshRenderer;
+	Action onUnfreeze;
+
+	public bool IsHitFrozen { get; private set; }
+
+	void OnTriggerEnter(Collider other)
+	{
+		// Only objects tagged WeaponProjectile cause a flash.
+		if (!other.gameObject.CompareTag("WeaponProjectile")) {
+			return;
+		}
+
+		StartCoroutine(CollideFlash());
+	}
+
+	IEnumerator CollideFlash()
+	{
+		var renderer = meshRenderer;
+		// Keeps the current material so it can be restored after 0.05 s.
+		Material m = renderer.material;
+		renderer.material = EnemyHitMaterial;
+
+		yield return new WaitForSeconds(HitFlashTime);
+
+		renderer.material = m;
+	}
+
+	void Start()
+	{
+		animationControl = GetComponent<AnimationControl>();
+		// The flash applies to the first SkinnedMeshRenderer found in children.
+		meshRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
+	}
+
+	/// <summary>
+	/// Pauses animation for 0.1 s. A repeated call replaces the callback and schedules another
+	/// Unfreeze.
+	/// </summary>
+	public void OnHitTaken(Action onUnfreeze)
+	{
+		this.onUnfreeze = onUnfreeze;
+
+		animationControl.Pause();
+		IsHitFrozen = true;
+		Invoke("Unfreeze", HitFreezeTime);
+	}
+
+	void Unfreeze()
+	{
+		if (onUnfreeze != null) {
+			onUnfreeze();
+		}
+
+		animationControl.Resume();
+		IsHitFrozen = false;
+	}
+}
