@@ -18,7 +18,7 @@ class DoorStateIndicator : MonoBehaviour
 	{
 		bool locked = Door.IsLocked;
 		// An unlocked door openable from only one side still shows red on the other side.
-		if (!locked && Door.OpenableFromSide != SlidingDoor.DoorSide.NONE)
+		if (!locked && Door.OpenableFromSide != SlidingDoor.DoorSide.Both)
 			locked = IndicatorSide != Door.OpenableFromSide;
 		material.color = locked ? Color.red : Color.green;
 	}
