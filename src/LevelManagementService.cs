@@ -51,9 +51,22 @@ class LevelManagementService : MonoBehaviour
 
         currentLevelStartupOrigin = startupOrigin;
 
+        // Kept through the load, so that OnLevelWasLoaded can call back.
+        DontDestroyOnLoad(gameObject);
         // LoadScene completes on the next frame, so setting the index afterwards still happens
         // before the new scene starts.
         SceneManager.LoadScene(LevelNames[index]);
         CurrentLevelIndex = index;
+    }
+
+    void OnLevelWasLoaded(int level)
+    {
+        if (levelLoadedCallback == null)
+            return;
+
+        // Called once, for the load that StartLevelLoading asked for.
+        var callback = levelLoadedCallback;
+        levelLoadedCallback = null;
+        callback(levelLoadedCallbackParameter);
     }
 }

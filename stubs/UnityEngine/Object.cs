@@ -78,6 +78,15 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The target's whole object outlives scene loads.
+        /// </summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var component = target as Component;
+            ((GameObject)(component == null ? target : component.gameObject)).transform.root.gameObject.keptOnLoad = true;
+        }
+
+        /// <summary>
         /// Active objects in the scene, or the components of type T on them.
         /// </summary>
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -99,6 +108,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene;
         internal bool dying;
+        internal bool keptOnLoad;
         bool active = true;
 
         public GameObject() : this("New Game Object")
@@ -409,6 +419,7 @@ namespace UnityEngine
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
+        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
