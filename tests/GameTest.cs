@@ -22,6 +22,7 @@ public abstract class GameTest : EngineTest
         Game.Setup(lowFps);
         SceneManager.LoadScene(scene);
         Engine.Step();
+        host.Report();
     }
 
     /// <summary>
@@ -34,11 +35,10 @@ public abstract class GameTest : EngineTest
     }
 
     /// <summary>
-    /// What the example prints for these commands.
+    /// What the example prints for these commands, and what the game reported since the last run.
     /// </summary>
     protected string[] Run(params string[] commands)
     {
-        host.Report();
         printed.GetStringBuilder().Clear();
         foreach (var command in commands)
             host.Execute(command);

@@ -44,22 +44,29 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keys held by the outside become this frame's input when the frame starts.
+    /// Keys held by the outside become this frame's input when the frame starts; a key pressed or
+    /// released since the last frame is down or up in it.
     /// </summary>
     public static class Input
     {
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
         static HashSet<KeyCode> current = new HashSet<KeyCode>();
-        static HashSet<KeyCode> previous = new HashSet<KeyCode>();
+        static HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static HashSet<KeyCode> up = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>();
         internal static readonly Dictionary<string, KeyCode[][]> axes = new Dictionary<string, KeyCode[][]>();
         internal static readonly Dictionary<string, float> mouse = new Dictionary<string, float>();
-        internal static Dictionary<string, float> frameMouse = new Dictionary<string, float>();
+        static Dictionary<string, float> frameMouse = new Dictionary<string, float>();
 
         internal static void NextFrame()
         {
-            previous = current;
             current = new HashSet<KeyCode>(held);
+            down = new HashSet<KeyCode>(pressed);
+            up = new HashSet<KeyCode>(released);
+            pressed.Clear();
+            released.Clear();
             frameMouse = new Dictionary<string, float>(mouse);
             mouse.Clear();
         }
@@ -67,18 +74,15 @@ namespace UnityEngine
         internal static void Reset()
         {
             held.Clear();
-            current.Clear();
-            previous.Clear();
             buttons.Clear();
             axes.Clear();
-            mouse.Clear();
-            frameMouse.Clear();
+            NextFrame();
         }
 
         static bool GetKey(KeyCode key) { return current.Contains(key); }
-        static bool GetKeyUp(KeyCode key) { return !current.Contains(key) && previous.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return current.Contains(key) && !previous.Contains(key); }
-        public static bool anyKeyDown { get { return current.Any(GetKeyDown); } }
+        static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool anyKeyDown { get { return down.Count > 0; } }
 
         static KeyCode[] ButtonKeys(string buttonName)
         {
