@@ -15,8 +15,9 @@ class Recoil : MonoBehaviour
     bool recoiling;
 
     /// <summary>
-    /// Kicks back by kickBackCentimetres and tips up by tipUpDegrees at once, and returns to rest
-    /// within duration seconds. A new shot restarts the recoil from full strength.
+    /// From the next frame on, kicks back by kickBackCentimetres and tips up by tipUpDegrees, and
+    /// returns to rest within duration seconds. The pose is left alone until then, so the shot
+    /// that starts the recoil leaves along the weapon's aim. A new shot restarts the recoil.
     /// </summary>
     public void StartRecoil(float duration, float kickBackCentimetres, float tipUpDegrees)
     {
@@ -25,7 +26,6 @@ class Recoil : MonoBehaviour
         tipUp = tipUpDegrees;
         recoilTime = 0;
         recoiling = true;
-        SetPose(1);
     }
 
     void SetPose(float strength)

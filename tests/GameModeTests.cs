@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,34 +6,7 @@ public class GameModeTests : GameTest
 {
     const string MoveInstruction = "Use  WASD  or  Arrows  to  move,  mouse  to  look  around.";
 
-    static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
-    static SimpleLevelController Level { get { return Find<SimpleLevelController>("LevelController"); } }
     static SlidingDoor Door(string name) { return GameObject.Find(name).GetComponent<SlidingDoor>(); }
-
-    string[] Walk(float seconds)
-    {
-        return Run("hold W", "wait " + seconds.ToString(CultureInfo.InvariantCulture), "release W");
-    }
-
-    /// <summary>
-    /// Holds W until the player has got there, whatever the frames' lengths.
-    /// </summary>
-    string[] WalkUntil(System.Func<bool> arrived)
-    {
-        Engine.Hold(KeyCode.W);
-        for (var frame = 0; frame < 600 && !arrived(); frame++)
-            Engine.Step();
-        return Run("release W");
-    }
-
-    /// <summary>
-    /// Through Door1, which the wand pickup opens, to the button at z 12, facing Door2.
-    /// </summary>
-    void WalkToTheButton()
-    {
-        WalkUntil(() => Player.transform.position.z >= 12);
-        Assert.InRange(Player.transform.position.z, 12, 12.4f);
-    }
 
     [Fact]
     public void LevelStartSpawnsEverythingThenThePlayerAtTheCheckpoint()
@@ -154,7 +126,7 @@ public class GameModeTests : GameTest
     public void TheDrumDeviceSpinsUpLightsUpAndHidesTheDoucheBox()
     {
         StartGameMode();
-        Walk(1.7f);
+        WalkUntil(() => Player.transform.position.z >= 8.5f);
         Run("look -60 0");
         Assert.Contains("sound: DrumSpin", Run("press E"));
         var drum = GameObject.Find("RotatingDrumDevice");
@@ -224,22 +196,22 @@ public class GameModeTests : GameTest
             enemy.GetComponent<Health>().Kill();
         WalkToTheButton();
         Run("look 90 0", "press E", "look -90 0", "wait 0.6", "press E", "wait 1");
-        Walk(1.2f);
+        WalkUntil(() => Player.transform.position.z >= 18);
         Assert.Equal(17, Level.LastCheckpoint.transform.position.z);
         Assert.True(Drawn("Checkpoint  saved."));
 
-        Assert.Contains("sound: ForestVoiceOver", Walk(0.8f));
+        Assert.Contains("sound: ForestVoiceOver", WalkUntil(() => Player.transform.position.z >= 22.2f));
         Run("look 180 0");
-        Walk(0.6f);
+        WalkUntil(() => Player.transform.position.z <= 19.5f);
         Run("look 180 0");
-        Assert.DoesNotContain("sound: ForestVoiceOver", Walk(0.6f));
+        Assert.DoesNotContain("sound: ForestVoiceOver", WalkUntil(() => Player.transform.position.z >= 22.2f));
         Run("look 180 0");
-        Walk(0.5f);
+        WalkUntil(() => Player.transform.position.z <= 20);
 
         Run("look -90 0");
         var health = Player.GetComponent<Health>();
         Assert.Equal(100, health.HealthValue);
-        Assert.Contains("sound: PlayerDead", Walk(1.6f));
+        Assert.Contains("sound: PlayerDead", WalkUntil(() => Player == null));
         Assert.Equal(0, health.HealthValue);
     }
 

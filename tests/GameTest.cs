@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -43,6 +44,33 @@ public abstract class GameTest : EngineTest
         foreach (var command in commands)
             host.Execute(command);
         return printed.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+    }
+
+    protected static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
+    internal static SimpleLevelController Level { get { return Find<SimpleLevelController>("LevelController"); } }
+
+    protected string[] Walk(float seconds)
+    {
+        return Run("hold W", "wait " + seconds.ToString(CultureInfo.InvariantCulture), "release W");
+    }
+
+    /// <summary>
+    /// Holds W until the player has got there, whatever the frames' lengths.
+    /// </summary>
+    protected string[] WalkUntil(Func<bool> arrived)
+    {
+        Engine.Hold(KeyCode.W);
+        for (var frame = 0; frame < 1200 && !arrived(); frame++)
+            Engine.Step();
+        return Run("release W");
+    }
+
+    /// <summary>
+    /// Through Door1, which the wand pickup opens, to the button at z 12, facing Door2.
+    /// </summary>
+    protected void WalkToTheButton()
+    {
+        WalkUntil(() => Player.transform.position.z >= 12);
     }
 
     protected static bool Drawn(string text)

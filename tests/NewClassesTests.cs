@@ -84,11 +84,13 @@ public class NewClassesTests : EngineTest
         Engine.Step();
 
         recoil.StartRecoil(0.2f, 3, 30);
-        Assert.Equal(0.97f, weapon.transform.localPosition.z, 3);
-        Assert.Equal(330f, weapon.transform.localRotation.eulerAngles.x, 1);
+        Assert.True(weapon.transform.localRotation == Quaternion.identity);
+        Engine.Step();
+        Assert.InRange(weapon.transform.localPosition.z, 0.97f, 0.975f);
+        Assert.InRange(weapon.transform.localRotation.eulerAngles.x, 330f, 335f);
 
         Wait(0.1f);
-        Assert.InRange(weapon.transform.localPosition.z, 0.97f, 0.999f);
+        Assert.InRange(weapon.transform.localPosition.z, 0.975f, 0.999f);
 
         Wait(0.11f);
         Assert.True(weapon.transform.localPosition == new Vector3(0.4f, -0.6f, 1.0f));

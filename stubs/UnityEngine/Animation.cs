@@ -49,8 +49,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Play, Blend and CrossFade start a clip; Blend(name, 0) and Stop end it. A clip that plays
-    /// Once stops at its end; a disabled Animation does not advance.
+    /// Play, Blend and CrossFade start a clip (Play ends the others); Blend(name, 0) and Stop end
+    /// it. A clip that plays Once stops at its end; a disabled Animation does not advance.
     /// </summary>
     public class Animation : Behaviour
     {
@@ -101,8 +101,6 @@ namespace UnityEngine
 
         public void CrossFade(string name, float fadeLength = 0.3f)
         {
-            foreach (var other in states.Values.Where(s => s.name != name))
-                other.End();
             this[name].Start();
         }
 

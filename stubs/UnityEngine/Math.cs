@@ -269,7 +269,7 @@ namespace UnityEngine
             return Normalize(new Quaternion(cross.x, cross.y, cross.z, 1 + dot));
         }
 
-        static Quaternion Normalize(Quaternion q)
+        internal static Quaternion Normalize(Quaternion q)
         {
             var length = (float)Math.Sqrt(Dot(q, q));
             return length < 1e-9f ? identity : new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);

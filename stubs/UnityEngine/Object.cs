@@ -371,7 +371,16 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        Quaternion rotationInParent = Quaternion.identity;
+
+        /// <summary>
+        /// Kept normalized; a zero quaternion becomes the identity.
+        /// </summary>
+        public Quaternion localRotation
+        {
+            get { return rotationInParent; }
+            set { rotationInParent = Quaternion.Normalize(value); }
+        }
         public Vector3 localScale { get; set; } = Vector3.one;
 
         /// <summary>
