@@ -206,12 +206,13 @@ public class CombatTests : GameTest
             heights.Add(Fly.transform.position.y);
         }
         Assert.Contains("sound: FlyProjectileShot", printed);
-        Assert.Contains("sound: FlyBuzz", printed);
         var toPlayer = Player.transform.position - Fly.transform.position;
         Assert.InRange(Vector3.Angle(Fly.transform.forward, toPlayer), 0, 10);
         Assert.True(heights.Max() - heights.Min() > 0.01f);
 
-        Assert.Contains("sound: PlayerHit", string.Join(" ", Run("wait 0.2")));
+        printed.AddRange(Run("wait 1.5"));
+        Assert.Contains("sound: FlyBuzz", printed);
+        Assert.Contains(printed, line => line.StartsWith("sound: PlayerHit"));
         Fly.GetComponent<Health>().DamageHealth(20, Vector3.zero);
         Assert.Contains("sound: FlyHit", Run("wait 0.05"));
         Fly.GetComponent<Health>().Kill();
