@@ -110,7 +110,7 @@ public static class Game
     {
         var animation = go.AddComponent<Animation>();
         foreach (var clip in clips)
-            animation.AddClip(new AnimationClip { name = clip, legacy = true }, clip);
+            animation.AddClip(new AnimationClip { name = clip }, clip);
     }
 
     static GameObject Effect(string name, string sound = null)

@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        public bool legacy { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return 1f; } }
     }
@@ -25,14 +24,10 @@ namespace UnityEngine
         public string name { get; internal set; }
         public float speed { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
-        public float time { get; set; }
-        public bool enabled { get; set; }
+        internal float time;
+        internal bool enabled;
 
-        public float normalizedTime
-        {
-            get { return time / clip.length; }
-            set { time = value * clip.length; }
-        }
+        public float normalizedTime { get { return time / clip.length; } }
 
         internal void Start()
         {

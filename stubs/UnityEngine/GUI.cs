@@ -21,22 +21,15 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleLeft = 3,
+        MiddleCenter = 4,
+        LowerRight = 8
     }
 
     public enum ScaleMode
     {
         StretchToFill,
-        ScaleAndCrop,
-        ScaleToFit
+        ScaleToFit = 2
     }
 
     public class GUIContent
@@ -97,8 +90,8 @@ namespace UnityEngine
         public Vector2 CalcSize(GUIContent content)
         {
             var size = fontSize == 0 ? 12 : fontSize;
-            var width = fixedWidth > 0 ? fixedWidth : (content.text ?? "").Length * size + padding.horizontal;
-            return new Vector2(width, size + padding.vertical);
+            var width = fixedWidth > 0 ? fixedWidth : (content.text ?? "").Length * size + padding.left + padding.right;
+            return new Vector2(width, size + padding.top + padding.bottom);
         }
     }
 
@@ -172,7 +165,7 @@ namespace UnityEngine
         static Rect Place(GUIStyle style, GUIContent content)
         {
             var size = style.CalcSize(content);
-            var rect = Place(size.x + style.margin.horizontal, size.y + style.margin.vertical);
+            var rect = Place(size.x + style.margin.left + style.margin.right, size.y + style.margin.top + style.margin.bottom);
             return new Rect(rect.x + style.margin.left, rect.y + style.margin.top, size.x, size.y);
         }
 

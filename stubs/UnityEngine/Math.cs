@@ -1,6 +1,7 @@
 // Part of a stand-in for the Unity engine: vectors, rotations, colours, rectangles and the math
 // helpers that the scripts call, with Unity's conventions (left-handed, y up, degrees).
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -13,11 +14,6 @@ namespace UnityEngine
         {
             this.x = x;
             this.y = y;
-        }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F1}, {1:F1})", x, y);
         }
     }
 
@@ -74,16 +70,14 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Vector3 && this == (Vector3)other; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
 
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+        internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         /// <summary>
         /// The angle in degrees between two directions, 0 to 180.
@@ -118,7 +112,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
         }
     }
 
@@ -155,7 +149,7 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+        static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
         /// <summary>
         /// Approximate, as in Unity.
@@ -166,9 +160,9 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Quaternion && this == (Quaternion)other; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2 ^ w.GetHashCode() >> 1; }
 
-        public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+        internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             axis = axis.normalized;
             var half = angle * Mathf.Deg2Rad / 2;
@@ -305,7 +299,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
 
@@ -427,7 +420,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return string.Format("({0:F0}, {1:F0}, {2:F0}, {3:F0})", x, y, width, height);
+            return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0}, {2:F0}, {3:F0})", x, y, width, height);
         }
     }
 
@@ -449,9 +442,6 @@ namespace UnityEngine
             this.top = top;
             this.bottom = bottom;
         }
-
-        public int horizontal { get { return left + right; } }
-        public int vertical { get { return top + bottom; } }
     }
 
     public struct Bounds
@@ -465,7 +455,6 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 size { get { return extents * 2; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
 

@@ -125,8 +125,7 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return active; } }
+        internal bool activeSelf { get { return active; } }
 
         public bool activeInHierarchy
         {
@@ -258,12 +257,6 @@ namespace UnityEngine
         {
             get { return owner.name; }
             set { owner.name = value; }
-        }
-
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
         public bool CompareTag(string tag) { return owner.CompareTag(tag); }
@@ -423,26 +416,25 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
-        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+        internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
 
-        public Vector3 TransformPoint(Vector3 point)
+        internal Vector3 TransformPoint(Vector3 point)
         {
             return position + rotation * Vector3.Scale(lossyScale, point);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             var local = Quaternion.Inverse(rotation) * (point - position);
             var scale = lossyScale;
