@@ -153,13 +153,12 @@ public static class Game
         Engine.AddResource("Prefabs/Enemies/FlyingFly", MakeFlyingFly(explosion));
         Engine.AddResource("Prefabs/Pickups/HealthPickup", MakeHealthPickup());
         Engine.AddResource("Prefabs/Pickups/DoucheExpander", MakeExpanderPickup());
-        levelControllerPrefab = MakeLevelController();
-        mainMenuPrefab = MakeMainMenu();
-
-        nakedPlayerPrefab = new GameObject("NakedPlayer");
-        Mesh(nakedPlayerPrefab, "Player");
         qualityAdaptationPrefab = new GameObject("QualityAdaptation") { tag = "QualityAdaptation" };
         qualityAdaptationPrefab.AddComponent<QualityAdaptation>();
+        levelControllerPrefab = MakeLevelController();
+        mainMenuPrefab = MakeMainMenu();
+        nakedPlayerPrefab = new GameObject("NakedPlayer");
+        Mesh(nakedPlayerPrefab, "Player");
         grassPrefab = new GameObject("Grass");
         Mesh(grassPrefab, "Grass");
     }

@@ -31,8 +31,12 @@ public abstract class EngineTest : IDisposable
             Engine.Step();
     }
 
+    /// <summary>
+    /// No script may have thrown: the engine logs such exceptions as errors and goes on.
+    /// </summary>
     public void Dispose()
     {
         File.Delete(prefsFile);
+        Assert.DoesNotContain(Engine.Output, line => line.StartsWith("error:"));
     }
 }
