@@ -246,7 +246,9 @@ public class CombatTests : GameTest
         Assert.True(Level.MusicAudioSource.isPlaying);
 
         Fly.GetComponent<Health>().Kill();
-        Assert.Contains("sound: KilledFirstFlyVoiceOver", Run("wait 0.1"));
+        var printed = Run("wait 0.1");
+        Assert.Contains("sound: KilledFirstFlyVoiceOver", printed);
+        Assert.Single(printed, "sound: PortalHum");
         Assert.True(Level.ExitPortalEnabled);
         Assert.True(portal.GetComponent<ParticleSystem>().isPlaying);
         Assert.True(portal.GetComponent<Collider>().enabled);

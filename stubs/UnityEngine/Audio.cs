@@ -27,6 +27,22 @@ namespace UnityEngine
 
         public bool isPlaying { get { return playing && !paused; } }
 
+        /// <summary>
+        /// As a source that plays on awake: turning it on plays its clip from the start, turning it off stops it.
+        /// </summary>
+        public override bool enabled
+        {
+            get { return base.enabled; }
+            set
+            {
+                if (value && !base.enabled)
+                    Play();
+                else if (!value)
+                    Stop();
+                base.enabled = value;
+            }
+        }
+
         public void Play()
         {
             PlayDelayed(0);
