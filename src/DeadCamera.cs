@@ -33,7 +33,8 @@ class DeadCamera : MonoBehaviour
 		transform.rotation = playerRotation;
 		startPosition = playerPosition + Vector3.up * 1;
 		RaycastHit hit;
-		// If no ground is hit within 10 units, endPosition keeps its previous value.
+		// If no ground is hit within 10 units, the camera stays where it starts.
+		endPosition = startPosition;
 		if (Physics.Raycast(new Ray(playerPosition, Vector3.down), out hit, 10)) {
 			endPosition = new Vector3(playerPosition.x,
 				hit.point.y + 0.5f,
@@ -58,6 +59,7 @@ class DeadCamera : MonoBehaviour
 			// Destroy is deferred to the end of the frame, so the killer-facing code below still
 			// runs this frame. onFinished fires once because Update stops afterwards.
 			Destroy(this);
+			Destroy(tintTexture);
 			onFinished();
 		}
 

@@ -9,6 +9,7 @@ class EnemyHitEffect : MonoBehaviour
 	AnimationControl animationControl;
 	public Material EnemyHitMaterial;
 	Renderer meshRenderer;
+	Material originalMaterial;
 	Action onUnfreeze;
 
 	public bool IsHitFrozen { get; private set; }
@@ -26,13 +27,14 @@ class EnemyHitEffect : MonoBehaviour
 	IEnumerator CollideFlash()
 	{
 		var renderer = meshRenderer;
-		// Keeps the current material so it can be restored after 0.05 s.
-		Material m = renderer.material;
+		// Keeps the material from before the first flash so it can be restored after 0.05 s.
+		if (originalMaterial == null)
+			originalMaterial = renderer.material;
 		renderer.material = EnemyHitMaterial;
 
 		yield return new WaitForSeconds(HitFlashTime);
 
-		renderer.material = m;
+		renderer.material = originalMaterial;
 	}
 
 	void Start()

@@ -298,7 +298,7 @@ class FlymanAI : MonoBehaviour, IEnemyAI, IHealthChangeListener, ISpawnable
 
     void UpdateNavMeshAgent(Transform player)
     {
-        if (state != State.WalkingToPlayer)
+        if (state != State.WalkingToPlayer && state != State.TakingHit)
             return;
 
         if (navMeshAgent != null)

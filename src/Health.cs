@@ -62,9 +62,8 @@ class Health : MonoBehaviour
 
         if (changeListener != null)
         {
-            // The share passed on is MaxHealth/100 times value/100: 20 damage with MaxHealth 100
-            // gives 0.2.
-            changeListener.OnHitTaken(hitSlam.normalized, (MaxHealth  / 100f) * value / 100f);
+            // The share passed on is value/MaxHealth: 20 damage with MaxHealth 100 gives 0.2.
+            changeListener.OnHitTaken(hitSlam.normalized, (float)value / MaxHealth);
         }
 
         HealthValue -= value;
@@ -118,9 +117,8 @@ class Health : MonoBehaviour
     {
         // Healing stops at MaxHealth, so it never adds to mega health above that, but it never
         // lowers it either.
-        HealthValue += value;
-        if (HealthValue > MaxHealth)
-            HealthValue = MaxHealth;
+        if (HealthValue < MaxHealth)
+            HealthValue = Math.Min(HealthValue + value, MaxHealth);
     }
 
     IEnumerator PlayHitEffect(Vector3 hitPointWorld, Vector3 hitNormal)

@@ -39,9 +39,12 @@ class RepeatingSoundPlayer : MonoBehaviour
             }
 
             // Turning the sound off only clears the flag; a play already scheduled still runs once
-            // but schedules no more.
+            // but schedules no more, unless turning it on again replaces it.
             if (value == true)
+            {
+                CancelInvoke("PlayNextClip");
                 ScheduleNextPlay(0f);
+            }
             soundEnabled = value;
         }
     }
@@ -95,10 +98,10 @@ class RepeatingSoundPlayer : MonoBehaviour
 
         lastPlayedClipIndex= nextClipIndex;
 
-        // The next play waits for the clip to finish, minus this clip's start delay, plus the
+        // The next play waits for the clip to finish, after this clip's start delay, plus the
         // interval.
         if (soundEnabled)
-            ScheduleNextPlay(nextClip.length - soundStartDelay);
+            ScheduleNextPlay(nextClip.length + soundStartDelay);
 
         // The start delay is only used for the first clip after enabling.
         soundStartDelay = 0f;

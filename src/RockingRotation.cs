@@ -14,6 +14,7 @@ class RockingRotation : MonoBehaviour
 
     void Start()
     {
+        start = end = transform.rotation;
         SetNextRotationTarget();
     }
 

@@ -108,9 +108,9 @@ class SimpleLevelController : MonoBehaviour, ILevelController
 
     IEnumerator FadeOutMusic()
     {
-        while (MusicAudioSource.volume < 0.35f)
+        while (MusicAudioSource.volume > 0.01f)
         {
-            MusicAudioSource.volume = Mathf.Lerp(MusicAudioSource.volume, 0.35f, 0.5f * Time.deltaTime);
+            MusicAudioSource.volume = Mathf.Lerp(MusicAudioSource.volume, 0f, 0.5f * Time.deltaTime);
             yield return 0.35f;
         }
         Destroy(MusicAudioSource);

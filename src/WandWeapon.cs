@@ -75,8 +75,8 @@ class WandWeapon : MonoBehaviour, IPlayerWeapon
 
         GetComponent<Recoil>().StartRecoil(TimeBetweenShots,3,30);
 
-        // Six projectiles per shot with the expander, otherwise one.
-        StartCoroutine(ShootOne(levelController.PlayerHasExpander ? 6 : 1, availableAmmo, onShotsFired));
+        // Six projectiles per shot with the expander, otherwise one, but no more than the ammo left.
+        StartCoroutine(ShootOne(Math.Min(levelController.PlayerHasExpander ? 6 : 1, availableAmmo), availableAmmo, onShotsFired));
     }
 
     IEnumerator ShootOne(int burstShotsLeft, int availableAmmo, Action<int> onShotsFired)

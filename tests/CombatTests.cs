@@ -82,6 +82,19 @@ public class CombatTests : GameTest
         Assert.Equal(50, Flyman.GetComponent<Health>().HealthValue);
         Run("wait 0.08");
         Assert.True(Flyman.transform.position.z > 6);
+
+        Flyman.transform.position = new Vector3(4, 1, 2);
+        var renderer = Flyman.GetComponentInChildren<SkinnedMeshRenderer>();
+        var prefab = Resources.Load<GameObject>("Prefabs/Effects/Weapons/WandProjectile");
+        for (var shot = 0; shot < 2; shot++)
+        {
+            Object.Instantiate(prefab, Flyman.transform.position - new Vector3(0, 0, 1), Quaternion.identity)
+                .GetComponent<WeaponProjectile>().Shoot(Vector3.forward, 150, 20, 10);
+            Engine.Step();
+        }
+        Run("wait 0.2");
+        Assert.Equal(30, Flyman.GetComponent<Health>().HealthValue);
+        Assert.Equal("Flyman", renderer.material.name);
     }
 
     [Fact]
@@ -163,9 +176,14 @@ public class CombatTests : GameTest
         StartGameMode();
         var flyman = Flyman;
         var health = flyman.GetComponent<Health>();
+        flyman.transform.position = new Vector3(-6, 1, 3);
+        Run("wait 0.1");
+        var position = flyman.transform.position;
         health.DamageHealth(20, Vector3.zero);
         Assert.False(flyman.GetComponent<Animation>().enabled);
-        Assert.Contains("sound: FlymanHit", Run("wait 0.15"));
+        Assert.Contains("sound: FlymanHit", Run("wait 0.05"));
+        Assert.True(flyman.transform.position == position);
+        Run("wait 0.1");
         Assert.True(flyman.GetComponent<Animation>().enabled);
 
         var body = flyman.GetComponentInChildren<Rigidbody>();
@@ -253,6 +271,9 @@ public class CombatTests : GameTest
         Assert.True(portal.GetComponent<ParticleSystem>().isPlaying);
         Assert.True(portal.GetComponent<Collider>().enabled);
         Assert.True(portal.GetComponent<AudioSource>().enabled);
+        Run("wait 2");
+        Assert.InRange(Level.MusicAudioSource.volume, 0.3f, 0.45f);
+        Run("wait 8");
         Assert.True(Level.MusicAudioSource == null);
     }
 
@@ -332,6 +353,11 @@ public class CombatTests : GameTest
         var rocking = GameObject.Find("RockingBeam").transform;
         var rotating = GameObject.Find("RotatingSign").transform;
         var spark = GameObject.Find("Highlight").transform.GetChild(0);
+        var tilted = new GameObject("TiltedBeam");
+        tilted.transform.rotation = Quaternion.Euler(0, 0, 30);
+        tilted.AddComponent<RockingRotation>();
+        Engine.Step();
+        Assert.True(tilted.transform.rotation == Quaternion.Euler(0, 0, 30));
         var rockingStart = rocking.rotation;
         var rotatingStart = rotating.rotation;
         var sparkStart = spark.position;
@@ -433,6 +459,12 @@ public class CombatTests : GameTest
         Assert.Equal(3, Engine.Output.Count);
         Wait(3);
         Assert.Equal(new[] { "sound: Hum", "sound: Hum", "sound: Hum" }, Engine.Output);
+
+        player.SoundEnabled = true;
+        player.SoundEnabled = false;
+        player.SoundEnabled = true;
+        Wait(1.05f);
+        Assert.Equal(4, Engine.Output.Count);
     }
 
     [Fact]

@@ -186,6 +186,9 @@ public class GameModeTests : GameTest
 
         health.RestoreHealth(40);
         Assert.Equal(100, health.HealthValue);
+        health.FullyRestoreMegaHealth();
+        health.RestoreHealth(40);
+        Assert.Equal(150, health.HealthValue);
     }
 
     [Fact]
