@@ -340,7 +340,7 @@ class MainMenu : MonoBehaviour
 		}
 		var rect = GuiCoords.ToScreenFlipped(new Rect(0, 0, 300, 30));
 		rect.width = Screen.width;
-		var text = string.Format("Version  {0}       (c)  2016  Fenlario  Games", "1.1".Replace(" ", "  "));
+		var text = string.Format("Version  {0}       (c)  2016  Fenlario  Games", GameModeSelector.GameVersion.Replace(" ", "  "));
 		GUI.Label(rect, text, versionStyle);
 	}
 
@@ -480,7 +480,7 @@ class MainMenu : MonoBehaviour
 		subtitle = "Loading...";
 		// Cleared before the scene load so the next scene does not start in menu mode.
 		GameModeSelector.MainMenuMode = false;
-		SceneManager.LoadScene("Level1");
+		SceneManager.LoadScene(LevelManagementService.SceneName);
 	}
 
 	private void ExitToOS()

@@ -332,7 +332,7 @@ class PauseMenu : MonoBehaviour
 		// timeScale survives scene loads, so it is reset here or the loaded scene would start
 		// frozen.
 		Time.timeScale = 1;
-		SceneManager.LoadScene("Level1");
+		SceneManager.LoadScene(LevelManagementService.SceneName);
 	}
 
 	private void InitializeTint()

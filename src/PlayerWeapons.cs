@@ -282,7 +282,7 @@ class PlayerWeapons : MonoBehaviour
 			weaponInstance.transform.localRotation = prefab == null ? Quaternion.identity : prefab.transform.rotation;
 			// PlayerWeapon layer is applied to all children so the weapon renders and collides by
 			// that layer's rules.
-			GameObjectHelper.SetLayerRecursively(weaponInstance, LayerMask.NameToLayer("PlayerWeapon"));
+			GameObjectHelper.SetLayerRecursively(weaponInstance, LayerMask.NameToLayer(Layers.PlayerWeapon));
 
 			// Hide weapon instance.
 			weaponInstance.SetActive(false);
