@@ -34,7 +34,7 @@ class WandWeapon : MonoBehaviour, IPlayerWeapon
         levelController = LevelManagementService.GetLevelController();
 
         // polls regularly whether DoucheExpander shall be visible
-        InvokeRepeating("UpdateExpanderVisibility", 0, BulletSpread);
+        InvokeRepeating("UpdateExpanderVisibility", 0, 0.1f);
     }
 
     void UpdateExpanderVisibility() {
