@@ -4,7 +4,7 @@ static class EffectHelper
 {
 	public static void PlayParticleEffect(GameObject prefab, Vector3 position, Quaternion rotation)
 	{
-		var effectGo = (GameObject) Object.Instantiate(prefab,
+		var effectGo = Object.Instantiate(prefab,
 			position,
 			rotation);
 		var particleSystem = effectGo.GetComponent<ParticleSystem>();

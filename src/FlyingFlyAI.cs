@@ -94,7 +94,7 @@ internal class FlyingFlyAI : MonoBehaviour, IEnemyAI, IHealthChangeListener, ISp
 		GameObject projectile = Resources.Load<GameObject>("Prefabs/Effects/Fly/FlyProjectile");
 
 		GameObject gameObject =
-		(GameObject) Instantiate(projectile, transform.position, transform.rotation);
+		Instantiate(projectile, transform.position, transform.rotation);
 
 		var projectileComponent = gameObject.GetComponent<WeaponProjectile>();
 		projectileComponent.Shoot(transform.forward, 60f, 1000f, 20, null);

@@ -26,7 +26,7 @@ public static class GuiCoords
 
         // Screens narrower than 16:9 use the 4:3 reference and others 16:9; for 1920x1080 the
         // ratio is 1.78, so 1280x720 applies.
-        float aspect = (float) Screen.width / (float) Screen.height;
+        float aspect = (float) Screen.width / Screen.height;
 
         // An exact 16:9 screen goes to the 1280x720 branch, because the test is strict.
         if (aspect < 16 / 9.0f)

@@ -24,7 +24,7 @@ class Health : MonoBehaviour
     /// <summary>
     /// Based on MaxHealth, so with mega health this can go above 1.
     /// </summary>
-    public float Percentage { get { return (float)HealthValue / (float)MaxHealth; } }
+    public float Percentage { get { return (float)HealthValue / MaxHealth; } }
 
     void Awake()
     {
@@ -131,7 +131,7 @@ class Health : MonoBehaviour
 
         Quaternion rotation = Quaternion.FromToRotation(Vector3.back, hitNormal);
 
-        var newObject = (GameObject)Instantiate(prefab, hitPointWorld, rotation);
+        var newObject = Instantiate(prefab, hitPointWorld, rotation);
         newObject.transform.parent = transform;
         newObject.transform.localScale = Vector3.one;
         yield return new WaitForSeconds(5f);

@@ -307,7 +307,7 @@ class MainMenu : MonoBehaviour
 		{
 			if (gameTitle == null)
 			{
-				gameTitle = (GameObject)Instantiate(GameTitlePrefab, transform, false);
+				gameTitle = Instantiate(GameTitlePrefab, transform, false);
 				gameTitleCamera = gameTitle.GetComponentInChildren<Camera>();
 			}
 			gameTitleCamera.enabled = true;

@@ -306,7 +306,7 @@ class PlayerWeapons : MonoBehaviour
 
 		// Animate bullet hit
 		var rotation = Quaternion.FromToRotation(Vector3.back, -hitNormal);
-		var newObject = (GameObject)Instantiate(prefab, hitPointWorld, rotation);
+		var newObject = Instantiate(prefab, hitPointWorld, rotation);
 		// Parented to the player, so the hit effect moves with the player during its one second
 		// life.
 		newObject.transform.parent = transform;

@@ -33,7 +33,7 @@ class SpawnPoint : MonoBehaviour
         {
             throw new System.Exception("Failed to load prefab on spawn: " + prefabPath);
         }
-        var instance = (GameObject)GameObject.Instantiate(go, position, rotation);
+        var instance = GameObject.Instantiate(go, position, rotation);
         var spawnable = instance.GetComponent<ISpawnable>();
         spawnable.SpawnTag = spawnTag;
         return instance;

@@ -34,7 +34,7 @@ class Wand : MonoBehaviour
 
     void ShootOne()
     {
-        GameObject projectile = (GameObject)Instantiate(ProjectilePrefab, ShootPoint.position, ShootPoint.rotation);
+        GameObject projectile = Instantiate(ProjectilePrefab, ShootPoint.position, ShootPoint.rotation);
         WeaponProjectile projectileScript = projectile.GetComponent<WeaponProjectile>();
         // Speed 80 and range 1000 are fixed; damage uses the default of 20 and no tag is ignored.
         projectileScript.Shoot(Holder.transform.forward, 80, 1000);

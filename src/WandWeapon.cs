@@ -94,7 +94,7 @@ class WandWeapon : MonoBehaviour, IPlayerWeapon
         playerHandsAnimationControl.PlayOnce("HandsWandShoot", null, 15);
 
         GameObject prefab = Resources.Load<GameObject>("Prefabs/Effects/Weapons/WandProjectile");
-        GameObject particleSystemObject = (GameObject)Instantiate(
+        GameObject particleSystemObject = Instantiate(
             prefab,
             ShootPoint.position,
             ShootPoint.rotation);

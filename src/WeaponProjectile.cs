@@ -70,7 +70,7 @@ class WeaponProjectile : MonoBehaviour
 
     void PlayExplosion(GameObject explosionPrefab)
     {
-        GameObject explosionObject = (GameObject)Instantiate(
+        GameObject explosionObject = Instantiate(
             explosionPrefab,
             transform.position,
             Quaternion.identity);
