@@ -26,15 +26,14 @@ class EnemyHitEffect : MonoBehaviour
 
 	IEnumerator CollideFlash()
 	{
-		var renderer = meshRenderer;
 		// Keeps the material from before the first flash so it can be restored after 0.05 s.
 		if (originalMaterial == null)
-			originalMaterial = renderer.material;
-		renderer.material = EnemyHitMaterial;
+			originalMaterial = meshRenderer.material;
+		meshRenderer.material = EnemyHitMaterial;
 
 		yield return new WaitForSeconds(HitFlashTime);
 
-		renderer.material = originalMaterial;
+		meshRenderer.material = originalMaterial;
 	}
 
 	void Start()
