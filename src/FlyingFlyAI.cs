@@ -80,11 +80,11 @@ internal class FlyingFlyAI : MonoBehaviour, IEnemyAI, IHealthChangeListener, ISp
 
 	IEnemyWeapon GetWeapon()
 	{
-		IEnemyWeapon toolAi = GetComponent<IEnemyWeapon>();
-		if (toolAi == null) {
-			toolAi = GetComponentInChildren<IEnemyWeapon>();
+		IEnemyWeapon weapon = GetComponent<IEnemyWeapon>();
+		if (weapon == null) {
+			weapon = GetComponentInChildren<IEnemyWeapon>();
 		}
-		return toolAi;
+		return weapon;
 	}
 
 	void Shoot()
@@ -93,10 +93,10 @@ internal class FlyingFlyAI : MonoBehaviour, IEnemyAI, IHealthChangeListener, ISp
 		// Loaded from Resources on every shot.
 		GameObject projectile = Resources.Load<GameObject>("Prefabs/Effects/Fly/FlyProjectile");
 
-		GameObject gameObject =
+		GameObject projectileObject =
 		Instantiate(projectile, transform.position, transform.rotation);
 
-		var projectileComponent = gameObject.GetComponent<WeaponProjectile>();
+		var projectileComponent = projectileObject.GetComponent<WeaponProjectile>();
 		projectileComponent.Shoot(transform.forward, 60f, 1000f, 20, null);
 	}
 

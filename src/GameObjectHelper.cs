@@ -81,9 +81,9 @@ static class GameObjectHelper
     /// </summary>
     public static IEnumerable<Transform> GetChildren(GameObject parent)
     {
-        int num = parent.transform.childCount;
+        int childCount = parent.transform.childCount;
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < childCount; i++)
         {
             yield return parent.transform.GetChild(i);
         }

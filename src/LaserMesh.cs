@@ -41,17 +41,17 @@ class LaserMesh : MonoBehaviour
         // only once two are hidden, so usually one or two lines are dark.
         if (visibleLines.Count > 1)
         {
-            var a = Random.Range(0, visibleLines.Count);
-            var line = visibleLines[a];
-            visibleLines.RemoveAt(a);
+            var index = Random.Range(0, visibleLines.Count);
+            var line = visibleLines[index];
+            visibleLines.RemoveAt(index);
             line.enabled = false;
             invisibleLines.Add(line);
         }
         if (invisibleLines.Count > 1)
         {
-            var a = Random.Range(0, invisibleLines.Count);
-            var line = invisibleLines[a];
-            invisibleLines.RemoveAt(a);
+            var index = Random.Range(0, invisibleLines.Count);
+            var line = invisibleLines[index];
+            invisibleLines.RemoveAt(index);
             line.enabled = true;
             visibleLines.Add(line);
         }

@@ -145,12 +145,12 @@ class PauseMenu : MonoBehaviour
 		{
 			// The tooltip carries the hovered button's id, so a hover sound plays once each time
 			// the pointer moves onto a different button, not every repaint.
-			string tt = GUI.tooltip;
-			if (!string.IsNullOrEmpty(tt) && tt != oldHover)
+			string hover = GUI.tooltip;
+			if (!string.IsNullOrEmpty(hover) && hover != oldHover)
 				AudioHelper.PlayClip(MenuButtonHover);
 			// Updated only on Repaint because GUI.tooltip is only reliable in that event; an empty
 			// tooltip resets it so re-entering the same button plays again.
-			oldHover = tt;
+			oldHover = hover;
 		}
 
 		// End vertical menu.
