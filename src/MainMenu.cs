@@ -47,10 +47,6 @@ class MainMenu : MonoBehaviour
 	private int resolutionIndex;
 	private bool autoQuality = true;
 
-	public MainMenu()
-	{
-	}
-
 	/// <summary>
 	/// Styles hold pixel sizes taken from the current screen. Clearing them makes OnGUI build them
 	/// again at the new scale.

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 class RagdollControl : MonoBehaviour
 {
-    public RagdollControl()
-    {
-    }
-
     void Awake()
     {
     }
